@@ -1,0 +1,76 @@
+namespace GarvoTia.Commons
+{
+    public static class CoolingMethod
+    {
+        /// <summary>
+        /// True only when the firmware reports smart-fan support and support for all three required
+        /// modes; each failure is logged.
+        /// </summary>
+        public static bool IsSupportCooling()
+        {
+            int ret = 0;
+            if (!DllImport.IsSupportSMFanMode_DT(ref ret))
+            {
+                LogHelper.Info("IsSupportSMFanMode_DT: fail");
+
+                return false;
+            }
+
+            if (ret == 0)
+            {
+                LogHelper.Info(string.Format("Is not Support Thermal mode"));
+                return false;
+            }
+
+            int support_mode = 0;
+            if (!DllImport.GetSupportThermalMode_DT(ref support_mode))
+            {
+                LogHelper.Info("GetSupportThermalMode_DT: fail");
+
+                return false;
+            }
+
+            // Indexes 4 to 6 hold bits 1, 2 and 3; all three must be set in support_mode. Example:
+            // 14 (0b1110) passes, 6 fails.
+            var value = new int[] { 1, 0, 0, 1, (1 << 1), (1 << 2), (1 << 3) };
+
+            if ((support_mode & value[4]) != value[4] ||
+                (support_mode & value[5]) != value[5] ||
+                (support_mode & value[6]) != value[6])
+            {
+                LogHelper.Info(string.Format(
+                    "GetSupportThermalMode_DT: is not support mode,support mode is {0}", support_mode)
+                    );
+                return false;
+            }
+            return true;
+        }
+
+        public static bool GetSmartFanMode(ref int mode)
+        {
+            if (!DllImport.GetSmartFanMode_DT(ref mode))
+            {
+                LogHelper.Info("GetSmartFanMode_DT: fail");
+                return false;
+            }
+            return true;
+        }
+
+        public static bool SetSmartFanMode(int mode)
+        {
+            if (!DllImport.SetSmartFanMode_DT(mode))
+            {
+                LogHelper.Info("SetSmartFanMode_DT: fail");
+                return false;
+            }
+            return true;
+        }
+
+
+        public static void InitOther()
+        {
+            DllImport.InitOther();
+        }
+
+    }
+}

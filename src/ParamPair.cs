@@ -1,0 +1,21 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.Win32.SafeHandles;
+
+namespace GarvoTia
+{
+    /// <summary>
+    /// Marshals as two ANSI C string pointers in declaration order; the field order must match the
+    /// native struct.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    public struct ParamPair
+    {
+        [MarshalAs(UnmanagedType.LPTStr)]
+        public string Key;
+        [MarshalAs(UnmanagedType.LPTStr)]
+        public string Value;
+
+    }
+}
