@@ -153,42 +153,6 @@ namespace GarvoTia
             DragMove();
         }
 
-        private void JH_BtnMode_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                // The model is updated before the native call, so the UI shows the new mode even
-                // when SetSmartFanMode returns false; the result is only logged.
-                if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.BestExperience)
-                {
-                    CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.BestExperience;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.BestExperience);
-                    LogHelper.Info($"JH_BtnMode_Click rec = {rec}");
-                }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.Error(ex);
-            }
-        }
-
-        private void XN_BtnMode_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.Performance)
-                {
-                    CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.Performance;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.Performance);
-                    LogHelper.Info($"XN_BtnMode_Click rec = {rec}");
-                }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.Error(ex);
-            }
-        }
-
         private void FS_BtnMode_Click(object sender, RoutedEventArgs e)
         {
             try
@@ -196,7 +160,7 @@ namespace GarvoTia
                 if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.FullSpeed)
                 {
                     CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.FullSpeed;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.FullSpeed);
+                    bool rec = CoolingMethod.SetSmartFanMode(SMART_FAN_MODE.FULL);
                     LogHelper.Info($"FS_BtnMode_Click rec = {rec}");
                 }
             }

@@ -1,5 +1,5 @@
 using GarvoTia.Commons;
-using GarvoTia.Model.ALLCoolingMode;
+using static GarvoTia.Model.ALLCoolingMode;
 using GarvoTia.ViewModels;
 using System;
 using System.Diagnostics;
@@ -11,28 +11,6 @@ namespace GarvoTia
     public partial class MainWindowSpecial : Window
     {
         ALLCoolingModeViewModel CoolingModeVM;
-
-        public MainWindowSpecial()
-        {
-            LogHelper.Info("MainWindow  start");
-            try
-            {
-                InitializeComponent();
-                CoolingModeVM = new ALLCoolingModeViewModel();
-                DataContext = CoolingModeVM;
-                BigDataMethod.Init();
-                // Unlike the other window, this check sits inside the try, so the show event is
-                // skipped if any earlier step threw.
-                if (CoolingModeVM != null)
-                {
-                    SendBigDataMessage(CoolingModeVM.CoolinModelData.Mode);
-                }
-            }
-            catch (Exception e)
-            {
-                LogHelper.Error(e);
-            }
-        }
 
         private void SendBigDataMessage(EnumCoolingMode mode)
         {
@@ -159,7 +137,7 @@ namespace GarvoTia
                 if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.Quite)
                 {
                     CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.Quite;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.Quite);
+                    bool rec = CoolingMethod.SetSmartFanMode(SMART_FAN_MODE.QUIET);
                     LogHelper.Info($"AJ_BtnMode_Click rec = {rec}");
                 }
             }
@@ -176,7 +154,7 @@ namespace GarvoTia
                 if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.BestExperience)
                 {
                     CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.BestExperience;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.BestExperience);
+                    bool rec = CoolingMethod.SetSmartFanMode(SMART_FAN_MODE.CUSTOM);
                     LogHelper.Info($"JH_BtnMode_Click rec = {rec}");
                 }
             }
@@ -193,7 +171,7 @@ namespace GarvoTia
                 if (CoolingModeVM.CoolinModelData.Mode != EnumCoolingMode.Performance)
                 {
                     CoolingModeVM.CoolinModelData.Mode = EnumCoolingMode.Performance;
-                    bool rec = CoolingMethod.SetSmartFanMode((int)EnumCoolingMode.Performance);
+                    bool rec = CoolingMethod.SetSmartFanMode(SMART_FAN_MODE.PERFORMANCE);
                     LogHelper.Info($"XN_BtnMode_Click rec = {rec}");
                 }
             }

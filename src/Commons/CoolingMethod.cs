@@ -1,5 +1,17 @@
 namespace GarvoTia.Commons
 {
+    /// <summary>
+    /// The firmware's fan-mode codes, as GetSmartFanMode_DT reports them and SetSmartFanMode_DT
+    /// takes them.
+    /// </summary>
+    public enum SMART_FAN_MODE
+    {
+        QUIET = 1,
+        CUSTOM = 2,
+        PERFORMANCE = 3,
+        FULL = 4,
+    }
+
     public static class CoolingMethod
     {
         /// <summary>
@@ -56,9 +68,9 @@ namespace GarvoTia.Commons
             return true;
         }
 
-        public static bool SetSmartFanMode(int mode)
+        public static bool SetSmartFanMode(SMART_FAN_MODE mode)
         {
-            if (!DllImport.SetSmartFanMode_DT(mode))
+            if (!DllImport.SetSmartFanMode_DT((int)mode))
             {
                 LogHelper.Info("SetSmartFanMode_DT: fail");
                 return false;

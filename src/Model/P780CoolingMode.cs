@@ -1,21 +1,21 @@
 using System.ComponentModel;
 
-namespace GarvoTia.Model
+namespace GarvoTia.Model.P780CoolingMode
 {
+    public enum EnumCoolingMode
+    {
+        None,
+        BestExperience,
+        Performance,
+        FullSpeed,
+    }
+
     /// <summary>
     /// Bindable cooling state. Mode is the current firmware mode; ModeText is a transient value
     /// that the view model resets to None.
     /// </summary>
     internal class P780CoolingMode : INotifyPropertyChanged
     {
-
-        public enum EnumCoolingMode
-        {
-            None,
-            BestExperience,
-            Performance,
-            FullSpeed,
-        }
 
         /// <summary>
         /// Starts as BestExperience until a firmware read succeeds.

@@ -12,7 +12,7 @@ namespace GarvoTia.ViewModels
     /// P780散热方案视图模型
     /// <para>用于MVVM</para>
     /// </summary>
-    public class P780CoolingModeViewModel : INotifyPropertyChanged
+    internal partial class P780CoolingModeViewModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private void RaisePropertyChanged(string property)
@@ -87,6 +87,9 @@ namespace GarvoTia.ViewModels
                 coolinModelData.Mode = mode;
                 LogHelper.Info(string.Format("GetSmartFanMode mode = {0}", mode));
             }
+            timer = new DispatcherTimer();
+            timer.Interval = TimeSpan.FromMilliseconds(300);
+            timer.Tick += new EventHandler(timer_Tick);
             CoolingMethod.InitOther();
             fanChangedWhater();
         }
@@ -108,14 +111,17 @@ namespace GarvoTia.ViewModels
                     case (int)SMART_FAN_MODE.CUSTOM:
                         mode = EnumCoolingMode.BestExperience;
                         recRet = true;
+                        IsShowTips = false;
                         break;
                     case (int)SMART_FAN_MODE.PERFORMANCE:
                         mode = EnumCoolingMode.Performance;
                         recRet = true;
+                        IsShowTips = false;
                         break;
                     case (int)SMART_FAN_MODE.FULL:
                         mode = EnumCoolingMode.FullSpeed;
                         recRet = true;
+                        IsShowTips = true;
                         break;
                     default:
                         recRet = false;
@@ -134,6 +140,12 @@ namespace GarvoTia.ViewModels
                 if (GetSmartFanMode(ref mode))
                 {
                     coolinModelData.Mode = mode;
+
+                    lock (lockModeText)
+                    {
+                        coolinModelData.ModeText = mode;
+                        setModeTextTime = Environment.TickCount;
+                    }
                     #region 大数据埋点
                     string modeStr = "be";
                     switch (mode)
