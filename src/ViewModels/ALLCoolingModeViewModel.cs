@@ -134,10 +134,10 @@ namespace GarvoTia.ViewModels
                 LogHelper.Info(string.Format("GetSmartFanMode mode = {0}", mode));
             }
 
-            // The timer is created and wired here, but nothing in this file starts it.
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(300);
             timer.Tick += timer_Tick;
+            timer.Start();
             CoolingMethod.InitOther();
             fanChangedWhater();
         }

@@ -90,6 +90,7 @@ namespace GarvoTia.ViewModels
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(300);
             timer.Tick += new EventHandler(timer_Tick);
+            timer.Start();
             CoolingMethod.InitOther();
             fanChangedWhater();
         }
