@@ -122,7 +122,7 @@ namespace GarvoTia.Commons
         private static void ClearText(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var button = d as Button;
-            if (d != null && e.OldValue != e.NewValue)
+            if (button != null && e.OldValue != e.NewValue)
             {
                 button.Click -= ClearTextClicked;
                 if ((bool)e.NewValue)
@@ -183,7 +183,7 @@ namespace GarvoTia.Commons
         private static void ClearAllContentCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var btn = d as ToggleButton;
-            if (d != null && e.OldValue != e.NewValue)
+            if (btn != null && e.OldValue != e.NewValue)
             {
                 btn.Click -= ClearAllContentClicked;
                 if ((bool)e.NewValue)

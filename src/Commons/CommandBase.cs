@@ -54,9 +54,9 @@ namespace GarvoTia.Commons
 
         public void Execute(object parameter)
         {
-            // A non-null parameter always goes to _commandpara. With the parameterless constructor
-            // _commandpara is null, so that call would throw.
-            if (parameter != null)
+            // A non-null parameter goes to _commandpara when it is set; a parameterless command
+            // runs _command whatever the parameter.
+            if (parameter != null && _commandpara != null)
             {
                 _commandpara(parameter);
             }
