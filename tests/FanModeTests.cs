@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Windows.Threading;
 using GarvoTia.Commons;
 using GarvoTia.ViewModels;
 using Xunit;
@@ -38,6 +40,25 @@ namespace GarvoTia.Tests
 
             Assert.Equal(shown, viewModel.CoolinModelData.Mode.ToString());
             Assert.Equal(tips, viewModel.IsShowTips);
+        }
+
+        [Fact]
+        public void AllViewModelClearsModeChangeMarkAfterAWhile()
+        {
+            Assert.True(CoolingMethod.SetSmartFanMode(SMART_FAN_MODE.PERFORMANCE));
+            var viewModel = new ALLCoolingModeViewModel();
+
+            // WMI raises no firmware event here, so the watcher's handler is called as it would be.
+            typeof(ALLCoolingModeViewModel).GetMethod("fanChangedEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, new object[] { null, null });
+            Assert.Equal("Performance", viewModel.CoolinModelData.ModeText.ToString());
+
+            var frame = new DispatcherFrame();
+            var stop = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(2500) };
+            stop.Tick += (sender, e) => frame.Continue = false;
+            stop.Start();
+            Dispatcher.PushFrame(frame);
+
+            Assert.Equal("None", viewModel.CoolinModelData.ModeText.ToString());
         }
 
         [Fact]

@@ -75,11 +75,13 @@ namespace GarvoTia.ViewModels
         }
 
         /// <summary>
-        /// Whatever the bound value is, returns the parameter's mode. A parameter that does not
-        /// parse yields BestExperience.
+        /// A checked button returns the parameter's mode, an unchecked one nothing. A parameter
+        /// that does not parse yields BestExperience.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
             EnumCoolingMode mode = EnumCoolingMode.BestExperience;
             if (Enum.TryParse(parameter.ToString(), out mode))
                 return mode;

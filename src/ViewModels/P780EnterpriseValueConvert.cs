@@ -69,11 +69,13 @@ namespace GarvoTia.ViewModels
         }
 
         /// <summary>
-        /// A checked radio button writes back its own mode; an unparsable parameter gives
-        /// BestExperience.
+        /// A checked radio button writes back its own mode, an unchecked one writes nothing; an
+        /// unparsable parameter gives BestExperience.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
             EnumCoolingMode mode = EnumCoolingMode.BestExperience;
             if (Enum.TryParse(parameter.ToString(), out mode))
                 return mode;
