@@ -12,9 +12,9 @@ namespace GarvoTia
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct ParamPair
     {
-        [MarshalAs(UnmanagedType.LPTStr)]
+        [MarshalAs(UnmanagedType.LPStr)]
         public string Key;
-        [MarshalAs(UnmanagedType.LPTStr)]
+        [MarshalAs(UnmanagedType.LPStr)]
         public string Value;
 
     }

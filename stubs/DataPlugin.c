@@ -2,7 +2,7 @@
  * Stand-in for DataPlugin.dll, the analytics service, which cannot be had here. Each tracked event
  * becomes one line, appended to the file that the environment variable DATAPLUGIN_EVENTS_FILE
  * names: category, action, label, value and every key=value pair, tab-separated. The strings of
- * the call come as UTF-16 (CharSet.Unicode); ParamPair's LPTStr fields come as UTF-8 from Mono.
+ * the call come as UTF-16 (CharSet.Unicode); ParamPair's LPStr fields come as UTF-8 from Mono.
  */
 #include <pthread.h>
 #include <stdint.h>
