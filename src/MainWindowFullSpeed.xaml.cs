@@ -78,7 +78,7 @@ namespace GarvoTia
                 {
                     // Briefly setting Topmost and clearing it again brings the window to the front
                     // without leaving it pinned above other windows.
-                    case 1046:
+                    case App.ShowWin:
                         {
                             Topmost = true;
                             LogHelper.Info("Show GarvoTia");
@@ -86,13 +86,13 @@ namespace GarvoTia
                             break;
                         }
 
-                    case 1047:
+                    case App.UnInstaled:
                         break;
 
                     // Exit message from the host: ends every process with this name, which can
                     // include the current one, then forces exit with code -2 in case the kill did
                     // not end it.
-                    case 9312:
+                    case App.PCMExit:
                         {
                             LogHelper.Info("PCMExit Hide GarvoTia");
                             KillProcess();

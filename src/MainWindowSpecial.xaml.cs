@@ -56,7 +56,7 @@ namespace GarvoTia
                 {
                     // Raising and then dropping Topmost brings the window to the front without
                     // keeping it always on top.
-                    case 1046:
+                    case App.ShowWin:
                         {
                             Topmost = true;
                             LogHelper.Info("Show GarvoTia");
@@ -64,12 +64,12 @@ namespace GarvoTia
                             break;
                         }
 
-                    case 1047:
+                    case App.UnInstaled:
                         break;
 
                     // The host exit message kills all processes with this name, possibly including
                     // this one, and then exits with code -2 if the process survives.
-                    case 9312:
+                    case App.PCMExit:
                         {
                             LogHelper.Info("PCMExit Hide GarvoTia");
                             KillProcess();
