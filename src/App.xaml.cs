@@ -151,8 +151,7 @@ namespace GarvoTia
             {
                 // SendMessage blocks until the target's hook returns; with PCMExit the target may
                 // kill this process too.
-                IntPtr rec = WndHelper.SendMessage((int)handle, type, IntPtr.Zero, IntPtr.Zero);
-                rec.ToInt64();
+                WndHelper.SendMessage((int)handle, type, IntPtr.Zero, IntPtr.Zero);
             }
             Application.Current.Shutdown();
             Environment.Exit(-2);

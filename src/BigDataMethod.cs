@@ -25,7 +25,7 @@ namespace GarvoTia
             }
             catch (Exception e)
             {
-                LogHelper.Info(string.Format("nit error: {0}", e.Message.ToString()));
+                LogHelper.Info(string.Format("nit error: {0}", e.Message));
                 return 0;
             }
         }
@@ -53,7 +53,7 @@ namespace GarvoTia
                 {
                     // Failures are only logged, and the log text says click error for every event
                     // kind, so a failing business event shows up under that label too.
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -85,7 +85,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -109,7 +109,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -136,7 +136,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -158,7 +158,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -182,7 +182,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();
@@ -208,7 +208,7 @@ namespace GarvoTia
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message.ToString()));
+                    LogHelper.Info(string.Format("clickEventError: {0}", ex.Message));
                 }
             });
             trd.Start();

@@ -30,7 +30,7 @@ namespace GarvoTia.Commons
 
             if (ret == 0)
             {
-                LogHelper.Info(string.Format("Is not Support Thermal mode"));
+                LogHelper.Info("Is not Support Thermal mode");
                 return false;
             }
 
@@ -42,13 +42,10 @@ namespace GarvoTia.Commons
                 return false;
             }
 
-            // Indexes 4 to 6 hold bits 1, 2 and 3; all three must be set in support_mode. Example:
-            // 14 (0b1110) passes, 6 fails.
-            var value = new int[] { 1, 0, 0, 1, (1 << 1), (1 << 2), (1 << 3) };
-
-            if ((support_mode & value[4]) != value[4] ||
-                (support_mode & value[5]) != value[5] ||
-                (support_mode & value[6]) != value[6])
+            // Bits 1, 2 and 3 must all be set in support_mode. Example: 14 (0b1110) passes, 6 fails.
+            if ((support_mode & (1 << 1)) == 0 ||
+                (support_mode & (1 << 2)) == 0 ||
+                (support_mode & (1 << 3)) == 0)
             {
                 LogHelper.Info(string.Format(
                     "GetSupportThermalMode_DT: is not support mode,support mode is {0}", support_mode)
