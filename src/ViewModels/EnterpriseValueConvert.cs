@@ -41,10 +41,8 @@ namespace GarvoTia.ViewModels
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             EnumCoolingMode mode = EnumCoolingMode.BestExperience;
-            if (Enum.TryParse(parameter.ToString(), out mode))
-                return mode;
-            else
-                return mode;
+            Enum.TryParse(parameter.ToString(), out mode);
+            return mode;
         }
     }
 
@@ -83,10 +81,8 @@ namespace GarvoTia.ViewModels
             if (value is bool && !(bool)value)
                 return Binding.DoNothing;
             EnumCoolingMode mode = EnumCoolingMode.BestExperience;
-            if (Enum.TryParse(parameter.ToString(), out mode))
-                return mode;
-            else
-                return mode;
+            Enum.TryParse(parameter.ToString(), out mode);
+            return mode;
         }
     }
 
